@@ -1,0 +1,10 @@
+using UnityEngine;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+public class AdManager : MonoBehaviour
+{
+	public static void DisableAds ()
+	{
+		ObscuredPrefs.SetBool ("Ads", true);
+	}
+}

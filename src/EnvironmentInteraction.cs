@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EnvironmentInteraction : MonoBehaviour
+{
+	public static bool canTouch = true;
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class UFO : MonoBehaviour
+{
+	public static Transform target;
+	public float speed = 1;
+	private Transform thisTransform;
+	private bool flyAway;
+
+	void Start ()
+	{
+		thisTransform = transform;
+		target = GameObject.FindGameObjectWithTag ("Player").transform;
+	}
+
+	void Update ()
+	{
+		if (flyAway)
+		{
+			thisTransform.position = thisTransform.position + Vector3.up * speed * 5 * Time.deltaTime;
+		}
+		else if (target)
+		{
+			thisTransform.position = Vector3.MoveTowards (thisTransform.position, new Vector3 (target.position.x, thisTransform.position.y, target.position.z), speed * Time.deltaTime);
+		}
+	}
+
+	void FlyAway ()
+	{
+		target = null;
+		flyAway = true;
+		Invoke ("Gone", 3);
+	}
+
+	void Gone ()
+	{
+		Destroy (gameObject);
+	}
+}

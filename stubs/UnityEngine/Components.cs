@@ -83,10 +83,16 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
+		float level = 1;
 		public AudioClip clip;
-		public float volume = 1;
 		public float pitch = 1;
 		public bool isPlaying;
+
+		public float volume
+		{
+			get { return level; }
+			set { level = Mathf.Clamp01 (value); }
+		}
 
 		public void Play ()
 		{

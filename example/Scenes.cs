@@ -156,6 +156,7 @@ public static class Scenes
 	{
 		GameObject managers = new GameObject ("CANVASES_MANAGERS", typeof (AudioSource), typeof (SoundManager), typeof (AndroidAdMobBanner), typeof (AndroidAdMobBannerInterstitial), typeof (GameManager), typeof (ScoreManager));
 		Sounds (managers);
+		// The ad components start hidden (enabled means shown): GameManager shows them when a level ends.
 		managers.GetComponent<AndroidAdMobBanner> ().enabled = false;
 		managers.GetComponent<AndroidAdMobBannerInterstitial> ().enabled = false;
 		foreach (string canvas in new[] { "GameCanvas", "GameOverCanvas", "GameWonCanvas", "PausedCanvas" })

@@ -208,10 +208,13 @@ public static class Scenes
 		Box (ufo, true, 1).size = new Vector3 (1, 8, 1);
 
 		Material water = new Material ("Water");
+		water.SetTextureOffset ("_MainTex", new Vector2 (0, 0.25f));
+		Material waves = new Material ("Waves");
+		waves.SetTextureOffset ("_MainTex", new Vector2 (0.5f, 0));
 		Put ("WaterX", "Untagged", 0, -1, 10, typeof (MeshRenderer), typeof (OffsetScrollerX)).GetComponent<OffsetScrollerX> ().scrollSpeed = 0.25f;
 		Put ("WaterY", "Untagged", 0, -1, 12, typeof (MeshRenderer), typeof (OffsetScrollerY)).GetComponent<OffsetScrollerY> ().scrollSpeed = 0.5f;
 		GameObject.Find ("WaterX").renderer.sharedMaterial = water;
-		GameObject.Find ("WaterY").renderer.sharedMaterial = new Material ("Waves");
+		GameObject.Find ("WaterY").renderer.sharedMaterial = waves;
 		Put ("Windmill", "Untagged", 6, 0, 0, typeof (ActRotatorExample)).GetComponent<ActRotatorExample> ().speed = 30;
 
 		Transform props = Put ("Props", "Untagged", 5, 0, -5, typeof (CombineChildren)).transform;

@@ -21,6 +21,7 @@ public class Afresh
 		MusicManager.volumeDown = false;
 		GameCamera.zPosition = -6;
 		ObscuredPrefs.onAlterationDetected = null;
+		EnvironmentInteraction.canTouch = true;
 	}
 
 	internal static T Get<T> (string name) where T : Component

@@ -58,6 +58,14 @@ public class Jobs : Afresh
 		Engine.Seconds (2);
 		Assert.True (mark.color.a < 0.01f);
 		Is (new Vector3 (0, 0, 1), Player.transform.position);
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
+		{
+			Input.touches.Add (new Touch { phase = phase, position = phase == TouchPhase.Began ? new Vector2 (200, 100) : new Vector2 (300, 300) });
+			Engine.Run (1);
+			Input.touches.Clear ();
+		}
+		Engine.Seconds (0.5f);
+		Is (new Vector3 (0, 0, 2), Player.transform.position);
 	}
 
 	[Fact]
@@ -79,7 +87,9 @@ public class Jobs : Afresh
 		Assert.Null (raft.parent);
 		Is (new Vector3 (-4, 0, 0), raft.position);
 		Is (-Vector3.forward, raft.rotation * Vector3.forward);
+		GameCamera.zPosition = -8;
 		Walk ("A");
+		Is (-6, GameCamera.zPosition);
 		Engine.Seconds (2);
 		Is (6, Camera.main.orthographicSize);
 		Is (new Vector3 (-4, 0, 0), raft.position);
@@ -96,6 +106,7 @@ public class Jobs : Afresh
 		Assert.Equal ("coin", Sound ("CANVASES_MANAGERS").clip.name);
 		Walk ("W");
 		Assert.Equal ("1", Get<Text> ("EggsText").text);
+		Assert.NotNull (GameObject.Find ("EggEffect(Clone)"));
 		Walk ("W");
 		Assert.Equal ("51", Get<Text> ("CoinsText").text);
 		Assert.Equal ("11", Get<Text> ("EggsText").text);
@@ -126,6 +137,7 @@ public class Jobs : Afresh
 		Assert.Equal (1, ObscuredPrefs.GetInt ("Level_2"));
 		Assert.False (Player.GetComponent<PlayerMovement> ().enabled);
 		Assert.Null (GameObject.Find ("GameCanvas"));
+		Assert.False (EnvironmentInteraction.canTouch);
 		Assert.True (Get<AndroidAdMobBanner> ("CANVASES_MANAGERS").enabled);
 		Assert.Equal ("gameWin", Sound ("CANVASES_MANAGERS").clip.name);
 	}
@@ -153,7 +165,7 @@ public class Jobs : Afresh
 	[Fact]
 	public void L8_KilledByAnAlien ()
 	{
-		Level ();
+		Level ("Level_10");
 		Player.GetComponent<Player> ().Kill ();
 		Engine.Seconds (2);
 		Assert.True (Player.GetComponent<Player> ().deadSound.isPlaying);
@@ -190,7 +202,7 @@ public class Jobs : Afresh
 		Assert.True (Shown ("PausedCanvas"));
 		Assert.True (Get<Animation> ("PausedPanel").IsPlaying ("GameOverAnim"));
 		Engine.Seconds (0.3f);
-		Assert.False (Get<Button> ("RESUME").interactable);
+		Assert.False (Get<Button> ("RESUME").interactable || Get<Button> ("PAUSETOMENU").interactable);
 		Assert.Equal (1, Time.timeScale);
 		Engine.Seconds (0.3f);
 		Assert.True (Get<Button> ("RESUME").interactable);
@@ -236,7 +248,7 @@ public class Jobs : Afresh
 		Game.ShareToFB ();
 		Game.ShareToTwitter ();
 		Assert.Contains ("Share to facebook.katana: I just died on Chicky Raft! Think you can do better? with a 1024x1024 image", Debug.log);
-		Assert.Contains (Debug.log, l => l.StartsWith ("Share to twi: I just died"));
+		Assert.Contains ("Share to twi: I just died on Chicky Raft! Think you can do better? with a 1024x1024 image", Debug.log);
 	}
 
 	[Fact]
@@ -255,8 +267,11 @@ public class Jobs : Afresh
 		Level ();
 		Is (1, Get<Light> ("TheSun").intensity);
 		Assert.True ((Get<Transform> ("TheSun").rotation * Vector3.forward).x > 0.5f);
-		Level ("Level_10");
-		Is (0.7f, Get<Light> ("TheSun").intensity);
+		foreach ((string level, float intensity) in new[] { ("Level_9", 1f), ("Level_10", 0.7f), ("Level_18", 0.7f), ("Endless", 1f) })
+		{
+			Level (level);
+			Is (intensity, Get<Light> ("TheSun").intensity);
+		}
 	}
 
 	[Fact]
@@ -312,12 +327,11 @@ public class Jobs : Afresh
 	public void L17_Music ()
 	{
 		Menu ();
-		Engine.Run (1);
 		MusicManager music = Get<MusicManager> ("MUSIC_MANAGER");
 		music.CancelInvoke ("VolumeDown");
 		music.tracks = new[] { new AudioClip ("Song", 10) };
-		music.NextSong ();
-		Assert.Equal (0, music.music.volume);
+		Engine.Run (1);
+		Is (0, music.music.volume);
 		Engine.Seconds (4.5f);
 		Is (0.2f, music.music.volume);
 		Engine.Seconds (1);
@@ -376,6 +390,8 @@ public class Jobs : Afresh
 		Engine.Seconds (1.5f);
 		Material x = Get<Renderer> ("WaterX").sharedMaterial;
 		Material y = Get<Renderer> ("WaterY").sharedMaterial;
+		Is (0.25f, x.GetTextureOffset ("_MainTex").y);
+		Is (0.5f, y.GetTextureOffset ("_MainTex").x);
 		Is (Mathf.Repeat (Time.time * 0.25f, 1), x.GetTextureOffset ("_MainTex").x);
 		Is (Mathf.Repeat (Time.time * 0.5f, 1), y.GetTextureOffset ("_MainTex").y);
 		Engine.Seconds (1);
@@ -384,6 +400,7 @@ public class Jobs : Afresh
 		Get<OffsetScrollerY> ("WaterY").enabled = false;
 		Is (0, x.GetTextureOffset ("_MainTex").x);
 		Is (0, y.GetTextureOffset ("_MainTex").y);
+		Is (0.5f, y.GetTextureOffset ("_MainTex").x);
 	}
 
 	[Fact]

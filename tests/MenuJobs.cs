@@ -65,7 +65,7 @@ public class MenuJobs : Afresh
 			("LoadINVENTORY", "InventoryPanel", "MainCanvasPanel"), ("WatchAds", "WatchAdsCanvas", "InventoryPanel"),
 			("AdsToMenu", "InventoryPanel", "WatchAdsCanvas"), ("BuyAllCanvas", "BuyAllPanel", "InventoryPanel"),
 			("CloseBuyAllPanel", "InventoryPanel", "BuyAllPanel"), ("InventoryToMenu", "MainCanvasPanel", "InventoryPanel"),
-			("GoToBuyAllCanvas", "BuyAllPanel", "MainCanvasPanel") })
+			("LoadLEVELSELECTION", "LevelSelectionCanvasPanel", "MainCanvasPanel"), ("GoToBuyAllCanvas", "BuyAllPanel", "LevelSelectionCanvasPanel") })
 		{
 			typeof (MainMenu).GetMethod (button).Invoke (menu, null);
 			Engine.Run (1);
@@ -81,6 +81,7 @@ public class MenuJobs : Afresh
 	public void M3_ChooseACharacter ()
 	{
 		MainMenu menu = Menu ();
+		menu.SelectPlayer (1);
 		menu.SelectPlayer (3);
 		Assert.True (menu.penguinSelected.GetComponent<Image> ().enabled);
 		Assert.False (menu.chickSelected.GetComponent<Image> ().enabled || menu.roosterSelected.GetComponent<Image> ().enabled);
@@ -123,8 +124,9 @@ public class MenuJobs : Afresh
 		menu.ToggleDayMode ();
 		Assert.False (GameManager.nightMode || ObscuredPrefs.GetBool ("NightModeOn"));
 		Is (1, Get<Light> ("TheSun").intensity);
+		ObscuredPrefs.SetInt ("Coins", 450);
 		menu.BuyNightMode ();
-		Assert.Equal (50, ObscuredPrefs.GetInt ("Coins"));
+		Assert.Equal (450, ObscuredPrefs.GetInt ("Coins"));
 	}
 
 	[Fact]
@@ -172,6 +174,7 @@ public class MenuJobs : Afresh
 		menu.ToggleMusic ();
 		menu.ToggleAudio ();
 		Assert.True (QualitySettings.shadowDistance == 30 && MusicManager.musicOn && AudioListener.volume == 1);
+		Assert.False (Get<Image> ("ShadowsIcon").enabled || ObscuredPrefs.GetBool ("Shadows"));
 	}
 
 	[Fact]
@@ -202,11 +205,12 @@ public class MenuJobs : Afresh
 	{
 		ObscuredPrefs.SetBool ("GoldEgg", true);
 		ObscuredPrefs.SetBool ("FarmLands", true);
+		ObscuredPrefs.SetInt ("Sheep", 5);
 		MainMenu menu = Menu ();
 		Engine.Run (3);
 		Assert.Equal (GPConnectionState.STATE_CONNECTED, GooglePlayConnection.state);
 		Assert.True (ObscuredPrefs.GetBool ("LoggedIn") && ObscuredPrefs.GetBool ("FTCheck"));
-		Assert.True (Unlocked ("YOUR_ACHIEVEMENT_ID_SIGNED_IN") && Unlocked ("YOUR_ACHIEVEMENT_ID_GOLD_EGG") && Unlocked ("YOUR_ACHIEVEMENT_ID_FARMLANDS"));
+		Assert.True (Unlocked ("YOUR_ACHIEVEMENT_ID_SIGNED_IN") && Unlocked ("YOUR_ACHIEVEMENT_ID_GOLD_EGG") && Unlocked ("YOUR_ACHIEVEMENT_ID_FARMLANDS") && Unlocked ("YOUR_ACHIEVEMENT_ID_SHEEP"));
 		Assert.False (Unlocked ("YOUR_ACHIEVEMENT_ID_DESERT"));
 		menu.LoadAchievements ();
 		Assert.Contains (Debug.log, l => l.StartsWith ("Achievements unlocked: ") && l.Contains ("YOUR_ACHIEVEMENT_ID_GOLD_EGG"));

@@ -27,15 +27,15 @@ public class Rules : Afresh
 		Level ();
 		Walk ("WWWWW");
 		Is (new Vector3 (0, 0, 4), Player.transform.position);
-		Walk ("D");
-		Is (new Vector3 (1, 0, 4), Player.transform.position);
+		Walk ("DW");
+		Is (new Vector3 (1, 0, 5), Player.transform.position);
 	}
 
 	[Fact]
 	public void DeathSoundsByLevelRange ()
 	{
 		foreach ((string level, string keys, bool dead, bool splash) in new[] {
-			("Level_1", "D", true, false), ("Level_1", "WD", false, true), ("Level_10", "D", false, true), ("Level_10", "WD", true, false), ("Endless", "D", false, false) })
+			("Level_1", "D", true, false), ("Level_9", "WD", false, true), ("Level_10", "D", false, true), ("Level_18", "WD", true, false), ("Endless", "D", false, false) })
 		{
 			Level (level);
 			Walk (keys);
@@ -88,6 +88,7 @@ public class Rules : Afresh
 			ObscuredPrefs.SetBool ("CanGetSet2", chance);
 			ObscuredPrefs.SetInt ("Coins", coins);
 			Menu ().UnlockSet_2 ();
+			Assert.Equal (chance, Get<UnityEngine.UI.Button> ("UNLOCKSET_2").interactable);
 			Assert.False (ObscuredPrefs.GetBool ("Set2"));
 			Assert.NotNull (GameObject.Find ("UNLOCKSET_2"));
 			Assert.False (Get<UnityEngine.UI.Button> ("LEVEL_10").interactable);

@@ -264,7 +264,6 @@ namespace UnityEngine
 
 	public enum FilterMode
 	{
-		Point,
 		Bilinear
 	}
 

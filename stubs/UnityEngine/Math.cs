@@ -15,16 +15,6 @@ namespace UnityEngine
 			this.y = y;
 		}
 
-		public static implicit operator Vector3 (Vector2 v)
-		{
-			return new Vector3 (v.x, v.y, 0);
-		}
-
-		public static implicit operator Vector2 (Vector3 v)
-		{
-			return new Vector2 (v.x, v.y);
-		}
-
 		public override string ToString ()
 		{
 			return string.Format ("({0:F1}, {1:F1})", x, y);
@@ -176,8 +166,6 @@ namespace UnityEngine
 		{
 			get { return m == null ? (r == c ? 1 : 0) : m[r * 4 + c]; }
 		}
-
-		public static Matrix4x4 identity { get { return new Matrix4x4 { m = new float[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 } }; } }
 
 		public static Matrix4x4 TRS (Vector3 pos, Quaternion q, Vector3 s)
 		{

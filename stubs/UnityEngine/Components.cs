@@ -30,10 +30,10 @@ namespace UnityEngine
 				new Vector3 (corners.Max (c => c.x), corners.Max (c => c.y), corners.Max (c => c.z)));
 		}
 
-		internal bool Overlaps (BoxCollider other)
+		internal static bool Overlap ((Vector3, Vector3) a, (Vector3, Vector3) b)
 		{
-			(Vector3 a0, Vector3 a1) = Bounds ();
-			(Vector3 b0, Vector3 b1) = other.Bounds ();
+			(Vector3 a0, Vector3 a1) = a;
+			(Vector3 b0, Vector3 b1) = b;
 			const float touch = 0.001f;
 			return a0.x < b1.x - touch && b0.x < a1.x - touch && a0.y < b1.y - touch && b0.y < a1.y - touch && a0.z < b1.z - touch && b0.z < a1.z - touch;
 		}

@@ -24,12 +24,21 @@ namespace UnionAssets.FLE
 
 		public void addEventListener (string eventName, Action listener)
 		{
-			listeners.Add ((eventName, listener));
+			Add (eventName, listener);
 		}
 
 		public void addEventListener (string eventName, Action<CEvent> listener)
 		{
-			listeners.Add ((eventName, listener));
+			Add (eventName, listener);
+		}
+
+		// A listener already registered for the event is not added again.
+		void Add (string eventName, Delegate listener)
+		{
+			if (!listeners.Contains ((eventName, listener)))
+			{
+				listeners.Add ((eventName, listener));
+			}
 		}
 
 		public void removeEventListener (string eventName, Action listener)
@@ -142,8 +151,8 @@ public class AndroidNotificationManager : SA_Singleton<AndroidNotificationManage
 {
 	public event Action<int> OnNotificationIdLoaded;
 	public List<string> scheduled = new List<string> ();
-	// Host: the id of the notification that opened the game, 0 when none.
-	public int launchNotificationId;
+	// Host: the id of the notification that opened the game, -1 when none.
+	public int launchNotificationId = -1;
 	int lastId;
 
 	public int ScheduleLocalNotification (string title, string message, int seconds)

@@ -396,8 +396,7 @@ public class Jobs : Afresh
 		Is (Mathf.Repeat (Time.time * 0.5f, 1), y.GetTextureOffset ("_MainTex").y);
 		Engine.Seconds (1);
 		Is (Mathf.Repeat (Time.time * 0.5f, 1), y.GetTextureOffset ("_MainTex").y);
-		Get<OffsetScrollerX> ("WaterX").enabled = false;
-		Get<OffsetScrollerY> ("WaterY").enabled = false;
+		Game.QuitToMenu ();
 		Is (0, x.GetTextureOffset ("_MainTex").x);
 		Is (0, y.GetTextureOffset ("_MainTex").y);
 		Is (0.5f, y.GetTextureOffset ("_MainTex").x);

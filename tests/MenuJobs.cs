@@ -188,12 +188,13 @@ public class MenuJobs : Afresh
 	[Fact]
 	public void M9_QuitAndComeBack ()
 	{
-		Menu ().QuitGame ();
+		MainMenu menu = Menu ();
+		Engine.Run (3);
+		Assert.False (ObscuredPrefs.GetBool ("LoadFromNotification"));
+		menu.QuitGame ();
 		Assert.Equal (1, ObscuredPrefs.GetInt ("NotifID"));
 		Assert.Single (AndroidNotificationManager.instance.scheduled, "Come back and play with me!: Tap here to play! in 21600 s");
 		Assert.Contains ("Quit", Debug.log);
-		Engine.Run (3);
-		Assert.False (ObscuredPrefs.GetBool ("LoadFromNotification"));
 		AndroidNotificationManager.instance.launchNotificationId = 1;
 		Menu ();
 		Engine.Run (3);
@@ -219,11 +220,12 @@ public class MenuJobs : Afresh
 	[Fact]
 	public void M11_BuyTheFullGame ()
 	{
-		MainMenu menu = Menu ();
+		Menu ();
 		Engine.Run (5);
+		MainMenu menu = Menu ();
 		menu.BuyAll ();
 		Engine.Run (3);
-		Assert.Contains ("Message Product Purchase Failed: 3 Billing unavailable, buyall not bought", Debug.log);
+		Assert.Single (Debug.log, "Message Product Purchase Failed: 3 Billing unavailable, buyall not bought");
 		Assert.False (ObscuredPrefs.GetBool ("Ads"));
 		Engine.Reset ();
 		AndroidInAppPurchaseManager.instance.inventory.purchases.Add (MainMenu.BUYALL);

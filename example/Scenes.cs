@@ -30,7 +30,7 @@ public static class Scenes
 		}
 		else
 		{
-			Level ();
+			Level (scene);
 		}
 	}
 
@@ -121,7 +121,7 @@ public static class Scenes
 	{
 		GameObject p = Engine.Prefab (name, typeof (Animator), typeof (Animation), typeof (Player), typeof (PlayerMovement));
 		p.tag = "Player";
-		Box (p, true, 0.8f);
+		Box (p, true, 0.6f);
 		Player player = p.GetComponent<Player> ();
 		player.deadSound = p.AddComponent<AudioSource> ();
 		player.waterSplash = p.AddComponent<AudioSource> ();
@@ -151,8 +151,9 @@ public static class Scenes
 
 	// One small layout for every level: the player starts at the origin; on the grid the coin, egg, gold egg and food
 	// lie ahead, LevelEnd behind, the sea obstacle right, the ground obstacle ahead right, a Barrier past the food, and
-	// the raft on the left, from its home dock to the island dock three units further.
-	static void Level ()
+	// the raft on the left, from its home dock to the island dock three units further (Endless has no docks). A
+	// character's and the raft's boxes are small enough that, turned on one cell, they never reach the next cell.
+	static void Level (string scene)
 	{
 		GameObject managers = new GameObject ("CANVASES_MANAGERS", typeof (AudioSource), typeof (SoundManager), typeof (AndroidAdMobBanner), typeof (AndroidAdMobBannerInterstitial), typeof (GameManager), typeof (ScoreManager));
 		Sounds (managers);
@@ -181,7 +182,7 @@ public static class Scenes
 		new GameObject ("TouchPointEnd", typeof (RectTransform), typeof (Image));
 		Put ("TheSun", "Untagged", 0, 10, 0, typeof (Light));
 		Put ("ChickLight", "Untagged", 0, 3, 0, typeof (Light), typeof (ChickLight));
-		Put ("Main Camera", "MainCamera", 0, 10, -6, typeof (Camera), typeof (GameCamera));
+		Put ("Main Camera", "MainCamera", 0, 10, -6, typeof (Camera), typeof (GameCamera)).GetComponent<Camera> ().orthographicSize = 6;
 		PlayerSpawner spawner = Put ("PlayerSpawner", "Untagged", 0, 0, 0, typeof (PlayerSpawner)).GetComponent<PlayerSpawner> ();
 		spawner.playerChick = Character ("Player_Chick");
 		spawner.playerRooster = Character ("Player_Rooster");
@@ -195,11 +196,14 @@ public static class Scenes
 		Box (Put ("Barrier", "Barrier", 0, 0, 5), false, 1);
 		Box (Put ("Sea", "SeaObstacle", 1, 0, 0), true, 0.8f);
 		Box (Put ("Rock", "GroundObstacle", 1, 0, 1), true, 0.8f);
-		Box (Put ("Raft", "Raft", -1, 0, 0, typeof (Raft)), true, 0.9f);
-		Box (Put ("DockHome", "RaftDockHome", -1, 0, 0), true, 0.2f);
-		Put ("DockHomePosition", "RaftDockHomePosition", -1, 0, 0);
-		Box (Put ("DockIsland", "RaftDockIsland", -4, 0, 0), true, 0.2f);
-		Put ("DockIslandPosition", "RaftDockIslandPosition", -4, 0, 0);
+		Box (Put ("Raft", "Raft", -1, 0, 0, typeof (Raft)), true, 0.7f);
+		if (scene != "Endless")
+		{
+			Box (Put ("DockHome", "RaftDockHome", -1, 0, 0), true, 0.2f);
+			Put ("DockHomePosition", "RaftDockHomePosition", -1, 0, 0);
+			Box (Put ("DockIsland", "RaftDockIsland", -4, 0, 0), true, 0.2f);
+			Put ("DockIslandPosition", "RaftDockIslandPosition", -4, 0, 0);
+		}
 
 		BabyChick chick = Put ("BabyChick", "Untagged", 3, 0, -3, typeof (Animator), typeof (AudioSource), typeof (BabyChick)).GetComponent<BabyChick> ();
 		chick.chickChirp = chick.GetComponent<AudioSource> ();

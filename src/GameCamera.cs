@@ -2,12 +2,13 @@ using UnityEngine;
 
 public class GameCamera : MonoBehaviour
 {
-	public static float zPosition = -6;
+	public static float zPosition;
 	private Transform thisTransform;
 	private Transform player;
 
 	void Start ()
 	{
+		zPosition = -6;
 		thisTransform = transform;
 		player = GameObject.FindGameObjectWithTag ("Player").transform;
 	}

@@ -7,8 +7,8 @@ using Xunit;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 // What every test shares: the engine's stand-in is one for the process, so each test starts it afresh with the
-// example's scenes; then loads scenes, walks, and reads what the scripts changed.
-public class Afresh
+// example's scenes; then loads scenes, walks, and reads what the scripts changed. No script may throw on the way.
+public class Afresh : IDisposable
 {
 	public Afresh ()
 	{
@@ -19,9 +19,13 @@ public class Afresh
 		GameManager.canWatchAds = false;
 		MusicManager.musicOn = true;
 		MusicManager.volumeDown = false;
-		GameCamera.zPosition = -6;
 		ObscuredPrefs.onAlterationDetected = null;
 		EnvironmentInteraction.canTouch = true;
+	}
+
+	public void Dispose ()
+	{
+		Assert.DoesNotContain (Debug.log, l => l.StartsWith ("Exception"));
 	}
 
 	internal static T Get<T> (string name) where T : Component

@@ -87,12 +87,14 @@ public class Jobs : Afresh
 		Assert.Null (raft.parent);
 		Is (new Vector3 (-4, 0, 0), raft.position);
 		Is (-Vector3.forward, raft.rotation * Vector3.forward);
-		GameCamera.zPosition = -8;
-		Walk ("A");
+		Walk ("DAWDDDS");
+		Is (-8, GameCamera.zPosition);
+		Is (Vector3.forward, raft.rotation * Vector3.forward);
+		Walk ("D");
 		Is (-6, GameCamera.zPosition);
 		Engine.Seconds (2);
 		Is (6, Camera.main.orthographicSize);
-		Is (new Vector3 (-4, 0, 0), raft.position);
+		Is (new Vector3 (-1, 0, 0), raft.position);
 	}
 
 	[Fact]
@@ -140,15 +142,14 @@ public class Jobs : Afresh
 		Assert.False (EnvironmentInteraction.canTouch);
 		Assert.True (Get<AndroidAdMobBanner> ("CANVASES_MANAGERS").enabled);
 		Assert.Equal ("gameWin", Sound ("CANVASES_MANAGERS").clip.name);
+		Is (new Vector3 (-1, 0, 0), Get<Transform> ("Raft").position);
 	}
 
 	[Fact]
 	public void L7_DieOnAnObstacle ()
 	{
 		Level ();
-		Walk ("A");
-		Get<Transform> ("Sea").position = new Vector3 (-2, 0, 0);
-		Death ("A", 0.3f);
+		Death ("AWDSD", 0.3f);
 		Assert.Null (Get<Transform> ("Raft").parent);
 		Assert.True (Player.GetComponent<Player> ().deadSound.isPlaying);
 		Assert.True (Player.animation.IsPlaying ("DeadAnimation"));
@@ -160,6 +161,9 @@ public class Jobs : Afresh
 		Assert.True (Shown ("GameOverCanvas"));
 		Assert.Equal (1024, Get<Image> ("SCREENSHOT").sprite.texture.width);
 		Assert.Equal ("gameOver", Sound ("CANVASES_MANAGERS").clip.name);
+		Game.RestartLevel ();
+		Engine.Run (1);
+		Is (-6, Camera.main.transform.position.z);
 	}
 
 	[Fact]

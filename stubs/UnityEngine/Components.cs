@@ -47,7 +47,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 6;
+		public float orthographicSize = 5;
 
 		public static Camera main
 		{

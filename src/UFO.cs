@@ -25,8 +25,13 @@ public class UFO : MonoBehaviour
 		}
 	}
 
+	// The touch reaches the UFO as FlyAway: while it still chases the player, it kills it first.
 	void FlyAway ()
 	{
+		if (target)
+		{
+			target.GetComponent<Player> ().Kill ();
+		}
 		target = null;
 		flyAway = true;
 		Invoke ("Gone", 3);

@@ -169,9 +169,9 @@ public class Jobs : Afresh
 	[Fact]
 	public void L8_KilledByAnAlien ()
 	{
-		Level ("Level_10");
-		Player.GetComponent<Player> ().Kill ();
-		Engine.Seconds (2);
+		Level ();
+		Engine.Seconds (10.5f);
+		Death ("", 1.5f);
 		Assert.True (Player.GetComponent<Player> ().deadSound.isPlaying);
 		Assert.False (Player.GetComponent<Player> ().waterSplash.isPlaying);
 		Assert.False (Player.GetComponent<PlayerMovement> ().enabled);
@@ -185,11 +185,12 @@ public class Jobs : Afresh
 		Transform ufo = Get<Transform> ("UFO");
 		Engine.Seconds (1);
 		Is (new Vector3 (8 - Time.time * 0.7071f, 3, 8 - Time.time * 0.7071f), ufo.position);
-		ufo.position = new Vector3 (0, 3, 0);
-		Engine.Seconds (1);
+		Engine.Seconds (9.5f);
 		Assert.Null (UFO.target);
 		Assert.True (ufo.position.y > 3);
 		Engine.Seconds (2.5f);
+		Assert.True (ufo);
+		Engine.Seconds (1);
 		Assert.Null (GameObject.Find ("UFO"));
 		Level ();
 		Walk ("WWWWSSSSS");

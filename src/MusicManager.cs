@@ -14,12 +14,14 @@ public class MusicManager : MonoBehaviour {
 	
 	void Start () 
 	{
-		if(musicOn)
+		// A track whose fade-out is already scheduled (MainMenu's start runs NextSong) keeps the one chain.
+		if(musicOn && !IsInvoking("VolumeDown"))
 		{
 			music.volume = 0;
 			music.clip = tracks[Random.Range(0, tracks.GetLength(0))];
 			music.Play();
 			volumeUp = true;
+			volumeDown = false;
 
 			// The fade-out starts 5 s before the clip ends. VolumeDown then waits 5 s and picks a
 			// random track, which may be the same one.
@@ -35,6 +37,7 @@ public class MusicManager : MonoBehaviour {
 			music.clip = tracks[Random.Range(0, tracks.GetLength(0))];
 			music.Play();
 			volumeUp = true;
+			volumeDown = false;
 
 			Invoke("VolumeDown", music.clip.length - 5.0f);
         }

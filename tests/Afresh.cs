@@ -18,7 +18,6 @@ public class Afresh : IDisposable
 		GameManager.nightMode = false;
 		GameManager.canWatchAds = false;
 		MusicManager.musicOn = true;
-		MusicManager.volumeDown = false;
 		ObscuredPrefs.onAlterationDetected = null;
 		EnvironmentInteraction.canTouch = true;
 	}

@@ -331,24 +331,39 @@ public class Jobs : Afresh
 	[Fact]
 	public void L17_Music ()
 	{
-		Menu ();
-		MusicManager music = Get<MusicManager> ("MUSIC_MANAGER");
-		music.CancelInvoke ("VolumeDown");
-		music.tracks = new[] { new AudioClip ("Song", 10) };
-		Engine.Run (1);
-		Is (0, music.music.volume);
+		MainMenu menu = Menu ();
+		AudioSource music = Get<AudioSource> ("MUSIC_MANAGER");
+		for (float start = 0, track = 0; track < 5; track++, start = Time.time - Time.deltaTime)
+		{
+			float fade = start + music.clip.length - 5;
+			while (Time.time < fade - 0.1f)
+			{
+				float last = music.volume;
+				Engine.Run (1);
+				Assert.True (music.volume >= last, "faded at " + Time.time);
+			}
+			Is (0.2f, music.volume);
+			Engine.Seconds (0.2f);
+			Assert.True (music.volume < 0.2f);
+			Engine.Seconds (4.7f);
+			Assert.Equal (0, music.volume);
+			while (music.volume == 0)
+			{
+				Engine.Run (1);
+			}
+			Assert.InRange (Time.time, fade + 5, fade + 5.1f);
+		}
 		Engine.Seconds (4.5f);
-		Is (0.2f, music.music.volume);
+		menu.ToggleMusic ();
 		Engine.Seconds (1);
-		Assert.True (music.music.volume < 0.2f);
-		Engine.Seconds (4.6f);
-		Assert.True (music.music.volume < 0.01f);
-		Engine.Seconds (2);
-		Assert.InRange (music.music.volume, 0.05f, 0.15f);
-		Assert.Equal ("Song", music.music.clip.name);
-		Get<MainMenu> ("MainMenu").ToggleMusic ();
+		menu.ToggleMusic ();
+		Engine.Seconds (4.5f);
+		Is (0.2f, music.volume);
+		Engine.Seconds (5);
+		Is (0.2f, music.volume);
+		menu.ToggleMusic ();
 		Engine.Seconds (12);
-		Assert.Equal (0, music.music.volume);
+		Assert.Equal (0, music.volume);
 		Assert.False (MusicManager.musicOn);
 	}
 

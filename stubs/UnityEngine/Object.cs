@@ -257,6 +257,11 @@ namespace UnityEngine
 		{
 			Engine.invokes.RemoveAll (i => (object)i.owner == this && i.method == methodName);
 		}
+
+		public bool IsInvoking (string methodName)
+		{
+			return Engine.invokes.Exists (i => (object)i.owner == this && i.method == methodName);
+		}
 	}
 
 	public class WaitForSeconds

@@ -150,9 +150,10 @@ public static class Scenes
 	}
 
 	// One small layout for every level: the player starts at the origin; on the grid the coin, egg, gold egg and food
-	// lie ahead, LevelEnd behind, the sea obstacle right, the ground obstacle ahead right, a Barrier past the food, and
-	// the raft on the left, from its home dock to the island dock three units further (Endless has no docks). A
-	// character's and the raft's boxes are small enough that, turned on one cell, they never reach the next cell.
+	// lie ahead, LevelEnd behind, the sea obstacle right, the ground obstacle ahead right, a Barrier past the food with
+	// a second coin filling the cell past it, and the raft on the left, from its home dock to the island dock three
+	// units further (Endless has no docks). A character's and the raft's boxes are small enough that, turned on one
+	// cell, they never reach the next cell. The baby chick hops in a lane between two Barrier fences.
 	static void Level (string scene)
 	{
 		GameObject managers = new GameObject ("CANVASES_MANAGERS", typeof (AudioSource), typeof (SoundManager), typeof (AndroidAdMobBanner), typeof (AndroidAdMobBannerInterstitial), typeof (GameManager), typeof (ScoreManager));
@@ -194,6 +195,7 @@ public static class Scenes
 		Box (Put ("Food", "ChickFood", 0, 0, 4), true, 0.8f);
 		Box (Put ("LevelEnd", "Untagged", 0, 0, -1, typeof (ParticleSystem)), true, 0.8f);
 		Box (Put ("Barrier", "Barrier", 0, 0, 5), false, 1);
+		Box (Put ("Coin_2", "Coin", 0, 0, 6), true, 1);
 		Box (Put ("Sea", "SeaObstacle", 1, 0, 0), true, 0.8f);
 		Box (Put ("Rock", "GroundObstacle", 1, 0, 1), true, 0.8f);
 		Box (Put ("Raft", "Raft", -1, 0, 0, typeof (Raft)), true, 0.7f);
@@ -208,6 +210,8 @@ public static class Scenes
 		BabyChick chick = Put ("BabyChick", "Untagged", 3, 0, -3, typeof (Animator), typeof (AudioSource), typeof (BabyChick)).GetComponent<BabyChick> ();
 		chick.chickChirp = chick.GetComponent<AudioSource> ();
 		chick.chirps = new[] { Clip ("Peep_1"), Clip ("Peep_2") };
+		Box (Put ("FenceLeft", "Barrier", 1.5f, 0, -6.5f), false, 1).size = new Vector3 (0.8f, 1, 12);
+		Box (Put ("FenceRight", "Barrier", 4.5f, 0, -6.5f), false, 1).size = new Vector3 (0.8f, 1, 12);
 		GameObject ufo = Put ("UFO", "UFO", 8, 3, 8, typeof (UFO));
 		Box (ufo, true, 1).size = new Vector3 (1, 8, 1);
 

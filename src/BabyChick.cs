@@ -102,8 +102,8 @@ public class BabyChick : MonoBehaviour {
 	{
 		if(canMove == true)
 		{
-			// Picks 0 to 3. If that direction is blocked, nothing is scheduled and canMove stays
-			// true.
+			// Picks 0 to 3. If that direction is blocked, canMove stays true and the pick is made
+			// again on the next frame.
 			randMove = Random.Range(0, 4);
 			
 			switch (randMove)
@@ -144,6 +144,11 @@ public class BabyChick : MonoBehaviour {
 					break;
 				}
 			}
+			
+			if(canMove == true)
+			{
+				Invoke("RandomMove", 0);
+			}
 		}
 	}
 	
@@ -159,8 +164,8 @@ public class BabyChick : MonoBehaviour {
 	
 	void LateUpdate ()
 	{
-		// Probes only while a move is in progress. A hit on a non-Barrier leaves the flag as it
-		// was.
+		// Probes only while a move is in progress. A hit on a non-Barrier frees that way, as a
+		// miss does.
 		if(canMove == false)
 		{
 			if(Physics.Raycast (thisTransform.position, fwd, out hitForward, 2.0f))
@@ -168,6 +173,10 @@ public class BabyChick : MonoBehaviour {
 				if(hitForward.transform.tag == "Barrier")
 				{
 					canMoveForward = false;
+				}
+				else
+				{
+					canMoveForward = true;
 				}
 			}
 			
@@ -182,6 +191,10 @@ public class BabyChick : MonoBehaviour {
 				{
 					canMoveBack = false;
 				}
+				else
+				{
+					canMoveBack = true;
+				}
 			}
 			
 			else
@@ -195,6 +208,10 @@ public class BabyChick : MonoBehaviour {
 				{
 					canMoveLeft = false;
 				}
+				else
+				{
+					canMoveLeft = true;
+				}
 			}
 			
 			else
@@ -207,6 +224,10 @@ public class BabyChick : MonoBehaviour {
 				if(hitRight.transform.tag == "Barrier")
 				{
 					canMoveRight = false;
+				}
+				else
+				{
+					canMoveRight = true;
 				}
 			}
 			

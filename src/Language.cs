@@ -147,6 +147,7 @@ public class Language : MonoBehaviour
 					}
 					default:
 					{
+						text = GetString (text, "English");
 						break;
 					}
 				}
@@ -171,6 +172,7 @@ public class Language : MonoBehaviour
 					}
 					default:
 					{
+						text = GetString (text, "English");
 						break;
 					}
 				}
@@ -195,6 +197,7 @@ public class Language : MonoBehaviour
 					}
 					default:
 					{
+						text = GetString (text, "English");
 						break;
 					}
 				}
@@ -219,6 +222,7 @@ public class Language : MonoBehaviour
 					}
 					default:
 					{
+						text = GetString (text, "English");
 						break;
 					}
 				}

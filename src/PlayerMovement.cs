@@ -226,6 +226,10 @@ public class PlayerMovement : MonoBehaviour
 					
 					canMoveForward = false;
 				}
+				else
+				{
+					canMoveForward = true;
+				}
 			}
 			else
 			{
@@ -239,6 +243,10 @@ public class PlayerMovement : MonoBehaviour
 					Debug.DrawLine (thisTransform.position, hitBack.point, Color.red);
 					
 					canMoveBack = false;
+				}
+				else if (Application.loadedLevelName != "Endless")
+				{
+					canMoveBack = true;
 				}
 			}
 			else if (Application.loadedLevelName != "Endless")
@@ -254,6 +262,10 @@ public class PlayerMovement : MonoBehaviour
 					
 					canMoveLeft = false;
 				}
+				else
+				{
+					canMoveLeft = true;
+				}
 			}
 			else
 			{
@@ -267,6 +279,10 @@ public class PlayerMovement : MonoBehaviour
 					Debug.DrawLine (thisTransform.position, hitRight.point, Color.red);
 					
 					canMoveRight = false;
+				}
+				else
+				{
+					canMoveRight = true;
 				}
 			}
 			else

@@ -317,6 +317,18 @@ public class Jobs : Afresh
 		Assert.InRange (Time.time, 5, 19.2f);
 		Engine.Seconds (0.5f);
 		Is (1, Vector3.Distance (first, chick.position));
+		// Its lane's fences block half of its picks, and it still hops after each wait.
+		for (int hop = 0; hop < 15; hop++)
+		{
+			first = chick.position;
+			float landed = Time.time;
+			while (chick.position == first && Time.time < landed + 19)
+			{
+				Engine.Run (1);
+			}
+			Engine.Seconds (0.5f);
+			Is (1, Vector3.Distance (first, chick.position));
+		}
 	}
 
 	[Fact]
@@ -460,7 +472,7 @@ public class Jobs : Afresh
 		Assert.Equal ("German", language.GetLanguage ());
 		Assert.Equal ("SCHATTEN", language.GetString ("shadows", "German"));
 		Assert.Equal ("SHADOWS", language.GetString ("shadows", "Italian"));
-		Assert.Equal ("levelfailed", language.GetString ("levelfailed", "French"));
+		Assert.Equal ("LEVEL FAILED!", language.GetString ("levelfailed", "French"));
 		Assert.Equal ("no_such_key", language.GetString ("no_such_key", "English"));
 	}
 }

@@ -29,6 +29,8 @@ public class Rules : Afresh
 		Is (new Vector3 (0, 0, 4), Player.transform.position);
 		Walk ("DW");
 		Is (new Vector3 (1, 0, 5), Player.transform.position);
+		Walk ("WA");
+		Is (new Vector3 (0, 0, 6), Player.transform.position);
 	}
 
 	[Fact]

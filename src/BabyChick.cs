@@ -55,8 +55,6 @@ public class BabyChick : MonoBehaviour {
 	public AudioClip[] chirps;
 	
 	private float randTime;
-	
-	private static System.Collections.Generic.Dictionary<string, int> an;
 
 	void Start () {
 		thisTransform = this.transform;

@@ -312,8 +312,8 @@ public class MainMenu : MonoBehaviour {
 
     void DisplayPanel(GameObject panel, float time, float speed) {
         panel.SetActive(true);
-        panel.GetComponent<Animation>().GetComponent<Animation>()["MainCanvasAnim"].time = time;
-        panel.GetComponent<Animation>().GetComponent<Animation>()["MainCanvasAnim"].speed = speed;
+        panel.GetComponent<Animation>()["MainCanvasAnim"].time = time;
+        panel.GetComponent<Animation>()["MainCanvasAnim"].speed = speed;
         panel.GetComponent<Animation>().Play("MainCanvasAnim");
         if(time == 0) {
             StartCoroutine("HidePanelBegin", panel);
